@@ -121,4 +121,16 @@ public class QDebugTests : IDisposable
         Assert.Equal(new[] { "<color=#FF0000>[GENERAL] error</color>" }, Lines(output));
         Assert.Equal(new[] { "[GENERAL] error" }, FlushedLines());
     }
+
+    [Fact]
+    public void OutputFlagsDropsCategoriesButNotErrors()
+    {
+        QDebug.OutputFlags = 1 << (int)DEBUG_CATEGORY.LOGIC;
+        QDebug.Log(DEBUG_LEVEL.INFO, "hidden", DEBUG_CATEGORY.NETWORK);
+        QDebug.Log(DEBUG_LEVEL.ERROR, "error", DEBUG_CATEGORY.NETWORK);
+        QDebug.Log(DEBUG_LEVEL.INFO, "shown", DEBUG_CATEGORY.LOGIC);
+
+        Assert.Equal(new[] { "<color=#FF0000>[NETWORK] error</color>", "<color=#FFFF00>[LOGIC] shown</color>" }, Lines(output));
+        Assert.Equal(new[] { "[NETWORK] error", "[LOGIC] shown" }, FlushedLines());
+    }
 }

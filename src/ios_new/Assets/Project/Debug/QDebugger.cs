@@ -121,7 +121,7 @@ public static class QDebug
             return;
         if ((int)level > (int)OutputLevel)
             return;
-        if (!IsOutputCategory(category) && (int)level < (int)DEBUG_LEVEL.ERROR)
+        if (!IsOutputCategory(category) && (int)level > (int)DEBUG_LEVEL.ERROR)
             return;
 
         string s = category.ToString();
