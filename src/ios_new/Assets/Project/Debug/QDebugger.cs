@@ -119,9 +119,9 @@ public static class QDebug
     {
         if (!IsOutputConsole && !IsOutputFile)
             return;
-        if ((int)level > (int)OutputLevel)
+        if (level > OutputLevel)
             return;
-        if (!IsOutputCategory(category) && (int)level > (int)DEBUG_LEVEL.ERROR)
+        if (!IsOutputCategory(category) && level > DEBUG_LEVEL.ERROR)
             return;
 
         string s = category.ToString();
