@@ -184,7 +184,7 @@ public static class QDebug
     {
         if (IsOutputFile)
         {
-            bool b = true;
+            bool needCreate = true;
             FileInfo info = new FileInfo(logPath);
             if (info.Exists)
             {
@@ -195,11 +195,11 @@ public static class QDebug
                 }
                 else
                 {
-                    b = false;
+                    needCreate = false;
                 }
             }
 
-            if (b)
+            if (needCreate)
             {
                 FileInfo newInfo = new FileInfo(logPath);
                 var file = newInfo.CreateText();
