@@ -188,8 +188,7 @@ public static class QDebug
             FileInfo info = new FileInfo(logPath);
             if (info.Exists)
             {
-                DateTime dt = info.CreationTime;
-                if (dt.Date != DateTime.Now.Date)
+                if (info.CreationTime.Date != DateTime.Now.Date)
                 {
                     info.Delete();
                 }
